@@ -44,8 +44,7 @@ public class Service1Tests
     [Fact]
     public void NoOracleKeyGivesNoContentAndNoTime()
     {
-        OracleKey();
-        Registry.LocalMachine.DeleteSubKeyTree(@"software\oracle");
+        Registry.LocalMachine.DeleteSubKeyTree(@"software\oracle", false);
         var service = new oracleSrv.Service1();
         Assert.Equal("NO CONTENT", service.GetTnsnames());
         Assert.Equal("", service.GetFileTime());
