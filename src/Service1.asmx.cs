@@ -44,6 +44,10 @@ namespace oracleSrv
             RegistryKey childKey = null;
             foreach (var childkeyname in childKeyNames)//遍例所有子节点
             {
+                if (childKey != null)
+                {
+                    childKey.Close();//关闭上一个子节点
+                }
                 childKey = hk.OpenSubKey(@"software\oracle\" + childkeyname);//打开子节点
                 rvKey = childKey.GetValue(@"oracle_home");//取key值
                 if (rvKey != null)
