@@ -109,8 +109,8 @@ namespace oracleSrv
                 strPath += @"\network\admin\tnsnames.ora";
                 if (File.Exists(strPath))
                 {
-                    var lastWriteTimeUtc = File.GetLastWriteTime(strPath);
-                    strTime = lastWriteTimeUtc.ToString("yyyy-MM-dd HH:mm:ss");
+                    var lastWriteTime = File.GetLastWriteTime(strPath);
+                    strTime = lastWriteTime.ToString("yyyy-MM-dd HH:mm:ss");
                     break;
                 }
             }
