@@ -35,10 +35,10 @@ namespace oracleSrv
                 return oracle_home_list;
             }
 
-            var rvKey = oracle_key.GetValue(@"oracle_home");
-            if (rvKey != null)//默认路径
+            var oracleHome = oracle_key.GetValue(@"oracle_home");
+            if (oracleHome != null)//默认路径
             {
-                oracle_home_list.Add(rvKey.ToString());
+                oracle_home_list.Add(oracleHome.ToString());
             }
             var childKeyNames = oracle_key.GetSubKeyNames();//获取所有子节点名
             RegistryKey childKey = null;
@@ -49,10 +49,10 @@ namespace oracleSrv
                     childKey.Close();//关闭上一个子节点
                 }
                 childKey = hk.OpenSubKey(@"software\oracle\" + childkeyname);//打开子节点
-                rvKey = childKey.GetValue(@"oracle_home");//取key值
-                if (rvKey != null)
+                oracleHome = childKey.GetValue(@"oracle_home");//取key值
+                if (oracleHome != null)
                 {
-                    if (!oracle_home_list.Contains(rvKey))//list中不存在
+                    if (!oracle_home_list.Contains(oracleHome))//list中不存在
                     {
                         oracle_home_list.Add(childKey.GetValue(@"oracle_home").ToString());//添加值到list
                     }
